@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Unity calls OnTriggerEnter only when one of the two colliders is a trigger.
+/// </summary>
+public class LoseTrigger : MonoBehaviour {
+	
+	private void OnTriggerEnter(Collider other) {
+	}
+}

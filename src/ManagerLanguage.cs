@@ -1,0 +1,14 @@
+using UnityEngine;
+using SunCubeStudio.Localization;
+
+public class ManagerLanguage : MonoBehaviour, IManager {
+
+    public void Initialize()
+    {
+    }
+    
+    public void Change(string language)
+    {
+        LocalizationService.Instance.Localization = language;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MissionDetails  {
+
+    public Mission track;
+    public Bot bot;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OpenURL : MonoBehaviour {
+
+	public string URL;
+	
+	public void MoveURL()
+	{
+	Application.OpenURL(URL);
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Orbiter : MonoBehaviour
+{
+	public Transform orbitTarget;
+	public float smoothRot = 0.1f;
+	public float rotationSpeed = 90.0f;
+	public float xAngle = 30.0f;
+	public float distanceToTarget = 10.0f;
+
+	Transform transformThis;
+	float rotY = 135.0f;
+	Quaternion targetRotation;
+
+	// Use this for initialization
+	void Start ()
+	{
+	    targetRotation = Quaternion.identity;
+	    transformThis = transform;
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		rotY += rotationSpeed * Time.deltaTime;
+		var xAxis = Quaternion.Euler(0, rotY, 0);
+		targetRotation = xAxis * Quaternion.Euler(xAngle, 0, 0);
+
+		transformThis.rotation = Quaternion.Slerp(transformThis.rotation, targetRotation, Time.deltaTime * smoothRot);
+		transformThis.position = orbitTarget.position + transformThis.rotation * new Vector3(0, 0, 1) * (-distanceToTarget);
+	}
+}
