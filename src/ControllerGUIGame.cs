@@ -2,9 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 
-using UIWidgets;
-
-using ZaldeTra.Localization;
+using SunCubeStudio.Localization;
 
 /// <summary>
 /// Game-scene GUI controller that turns messenger events into HUD updates, splashes and
@@ -286,6 +284,9 @@ public class ControllerGUIGame : ControllerGUIBase, IController
 
     public void ShowCurrentLevel(int level)
     {
+        UIElement label = GetUIElement(UIType.Label, "Current Level");
+        label.gameObject.SetActive(true);
+        label.GetComponent<Text>().text = level.ToString();
     }
 
     #region BUTTON CLICKS

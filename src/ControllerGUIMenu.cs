@@ -414,6 +414,10 @@ public class ControllerGUIMenu : ControllerGUIBase
     {
     }
 
+    private void RefreshUIElementOverlay(UIElement element)
+    {
+    }
+
     private void RefreshUIElementImage(UIElement element)
     {
         // "Possible" and "Current" images are redrawn for Player.car, not for the car being
@@ -572,7 +576,7 @@ public class ControllerGUIMenu : ControllerGUIBase
 
     public void UpdateButtonBuy(string text)
     {
-        this.GetUIElement(UIType.Button, "Car Selection").GetComponentInChildren<Text>().text = text;
+        this.GetUIElement(UIType.Button, "Car Selection").GetComponentInChildren<Text>(true).text = text;
     }
 
     public void UpdateCarModel()

@@ -304,6 +304,12 @@ public class ControllerMission : MonoBehaviour, IController
         // Throws if no AI settings entry matches the bot's level, since .characteristic is read on
         // the result of Array.Find.
         CarCharacteristics characteristic = Array.Find(carSettings.RCCSettings, x => x.level == missions[missionIndexCurrent].bot.RCCSettings).characteristic;
+        // The daily challenge's bot races in its own model and characteristics.
+        if (playMode == GameMode.DailyChallenge)
+        {
+            survivedModel = Managers.Instance.Game.dailyChallenge.model;
+            characteristic = Managers.Instance.Game.dailyChallenge.characteristics;
+        }
         string carName = "AI " + missions[missionIndexCurrent].bot.model + " " + missions[missionIndexCurrent].bot.RCCSettings;
 
         GameObject survivedCar = Controllers.Instance.Player.FindVehicle(survivedModel);
@@ -363,10 +369,19 @@ public class ControllerMission : MonoBehaviour, IController
         int reward;
         GameMode playMode = Managers.Instance.Game.playMode;
 
-        // The reward is read before the economy action is recorded, so the value shown matches
-        // what this completion pays.
-        reward = Managers.Instance.Economy.GetActionSum("Level Completed " + missionIndexCurrent.ToString());
-        Managers.Instance.Economy.OnEconomyActionHappened("Level Completed " + missionIndexCurrent.ToString());
+        // A daily challenge not yet won pays its own reward and is marked won.
+        if (playMode == GameMode.DailyChallenge && Managers.Instance.Game.AvailableDayChall)
+        {
+            reward = Managers.Instance.Game.dailyChallenge.reward;
+            Managers.Instance.Game.WinDailyChallenge();
+        }
+        else
+        {
+            // The reward is read before the economy action is recorded, so the value shown
+            // matches what this completion pays.
+            reward = Managers.Instance.Economy.GetActionSum("Level Completed " + missionIndexCurrent.ToString());
+            Managers.Instance.Economy.OnEconomyActionHappened("Level Completed " + missionIndexCurrent.ToString());
+        }
         // The max level rises only when the highest unlocked level is replayed and more levels
         // remain.
         if (((Managers.Instance.Game.levelCurrent == Managers.Instance.Game.levelMax)) && ((Managers.Instance.Game.levelMax < Managers.Instance.Game.LevelCount)))

@@ -21,7 +21,7 @@ public static class DataSerializer {
 		// FileMode.Open throws if no save file exists.
 		using(Stream stream = File.Open(path, FileMode.Open)) {
 		BinaryFormatter bFormatter = new BinaryFormatter();
-			bFormatter.Binder = new SaveDataBinder(typeof(T).Assembly);
+			bFormatter.Binder = new SaveDataBinder(typeof(DataSerializer).Assembly);
 			return (T) bFormatter.Deserialize(stream);
 		}
 	}

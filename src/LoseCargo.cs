@@ -7,6 +7,7 @@ public class LoseCargo : MonoBehaviour {
 
 	private void OnTriggerExit(Collider other) {
 		if(other.CompareTag("Cargo")) {
+			Messenger.Broadcast("LOSE_TRIGGER_IS_REACHED", MessengerMode.DONT_REQUIRE_LISTENER);
 		}
 	}
 }

@@ -106,6 +106,7 @@ public class ManagerData : MonoBehaviour, IManager
     public void SetSteeringType(string newValue)
     {
         steeringType = newValue;
+        SavePlayerSettings();
     }
     
     public void SetFirstRun(int newValue)
@@ -127,6 +128,7 @@ public class ManagerData : MonoBehaviour, IManager
     public void SetLanguage(string newValue)
     {
         language = newValue;
+        SavePlayerSettings();
     }
 
     //---- Player Savings ---

@@ -120,12 +120,14 @@ public class ManagerGame : MonoBehaviour, IManager {
 
     public void StartDailyChallenge()
     {
+        playMode = GameMode.DailyChallenge;
         SceneManagerWithLoading.Load("Game");
     }
 
     public void WinDailyChallenge()
     {
         dailyChallenge.win = true;
+        Managers.Instance.Data.UpdateCash(Managers.Instance.Data.moneyCurrent + dailyChallenge.reward);
     }
 
     public void SetSteeringType(string param)       // Передразумевается сет из меню Settings

@@ -5,6 +5,7 @@ public class ManagerLanguage : MonoBehaviour, IManager {
 
     public void Initialize()
     {
+        Change(Managers.Instance.Data.language);
     }
     
     public void Change(string language)

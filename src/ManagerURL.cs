@@ -15,7 +15,7 @@ public class ManagerURL : MonoBehaviour, IManager
     
     void SetCompanyName()
     {
-        var bundleCompany = bundle.Substring(0,15);
+        var bundleCompany = bundle.Substring(0,12);
         switch (bundleCompany)
         {
             case "com.pelnedex":

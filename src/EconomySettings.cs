@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Economy Settings", menuName = "Scriptable Objects/Economy Settings", order = 4)]
+public class EconomySettings : ScriptableObject
+{
+    public EconomyAction[] actions;
+}

@@ -1,0 +1,6 @@
+public enum GameRegime
+{
+    Bots,
+    BotsTimer,
+    Timer
+}

@@ -1,0 +1,12 @@
+public enum GameStates
+{
+    MenuMain,
+    MenuSelectMode,
+    MenuGarage,
+    MenuSelectLevel,
+    MenuSettings,
+    MenuCredits,
+    GamePlayMain,
+    GamePause,
+    GameSettings
+}

@@ -1,0 +1,11 @@
+public enum UIType
+{
+    Label,
+    Button,
+    Image,
+    Panel,
+    Screen,
+    Overlay,
+    Timer,
+    Canvas
+}
