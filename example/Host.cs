@@ -110,7 +110,7 @@ public static class Host
         }
     }
 
-    private static GameObject Named(string name)
+    public static GameObject Named(string name)
     {
         GameObject go = GameObject.Find(name) ?? Tagged(name);
         if (go == null)

@@ -310,7 +310,7 @@ public class ControllerMission : MonoBehaviour, IController
             survivedModel = Managers.Instance.Game.dailyChallenge.model;
             characteristic = Managers.Instance.Game.dailyChallenge.characteristics;
         }
-        string carName = "AI " + missions[missionIndexCurrent].bot.model + " " + missions[missionIndexCurrent].bot.RCCSettings;
+        string carName = "AI " + survivedModel + " " + missions[missionIndexCurrent].bot.RCCSettings;
 
         GameObject survivedCar = Controllers.Instance.Player.FindVehicle(survivedModel);
         botCurrent = Spawn(survivedCar, submissionCurrent.positionStartBot, carName, "Bot");

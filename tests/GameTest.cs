@@ -54,6 +54,15 @@ public abstract class GameTest : IDisposable
         Host.Start();
     }
 
+    /// <summary>
+    /// A start after the first run: the menu opens its second screen.
+    /// </summary>
+    protected static void SecondRun()
+    {
+        Managers.Instance.Data.SetFirstRun(0);
+        Restart();
+    }
+
     protected static UIElement Element(string name, UIType type)
     {
         return UnityEngine.Object.FindObjectsOfType<UIElement>().LastOrDefault(x => x.elementName == name && x.type == type);

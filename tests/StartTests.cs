@@ -50,13 +50,15 @@ public class StartTests : GameTest
         Host.Click("Russian");
         Host.Click("Wheel");
         Host.Click("Close Settings");
+        PlayerPrefs.SetFloat("Volume Music", 0.5f);
+        PlayerPrefs.Save();
         Restart();
 
         Assert.Equal("Russian", Managers.Instance.Data.language);
         Assert.Equal("Wheel", Managers.Instance.Game.steeringType);
         Assert.True(RCC_Settings.Instance.useSteeringWheelForSteering);
         Assert.False(RCC_Settings.Instance.useAccelerometerForSteering);
-        Assert.Equal(1f, Managers.Instance.Audio.music.volume);
+        Assert.Equal(0.5f, Managers.Instance.Audio.music.volume);
     }
 
     [Fact]
