@@ -52,11 +52,7 @@ public class ScreenGarage : MonoBehaviour
     private void Show(int step)
     {
         string[] cars = GarageOrder();
-        int index = Array.IndexOf(cars, Managers.Instance.Player.car) + step;
-        if (index >= 0 && index < cars.Length)
-        {
-            Managers.Instance.Player.SetCar(cars[index]);
-        }
+        Managers.Instance.Player.SetCar(cars[Array.IndexOf(cars, Managers.Instance.Player.car) + step]);
         UpdateData();
     }
 }

@@ -48,7 +48,9 @@ public class StartTests : GameTest
     {
         Host.Click("Settings");
         Host.Click("Russian");
+        Assert.Equal("Russian", PlayerPrefs.GetString("Language Selected"));
         Host.Click("Wheel");
+        Assert.Equal("Wheel", PlayerPrefs.GetString("SteeringType"));
         Host.Click("Close Settings");
         PlayerPrefs.SetFloat("Volume Music", 0.5f);
         PlayerPrefs.Save();
