@@ -233,6 +233,10 @@ public static class Host
             {
                 shown.Append(": fill " + image.fillAmount.ToString("F2") + (image.color.a < 1 ? ", alpha " + image.color.a.ToString("F2") : "") + (image.sprite == null ? "" : ", " + image.sprite.name));
             }
+            if (element is UIToggle toggle)
+            {
+                shown.Append(" (" + string.Join(", ", toggle.states.Where(x => x.activeSelf).Select(x => x.name)) + ")");
+            }
             if (button != null)
             {
                 shown.Append(button.interactable ? " [pressable]" : " [disabled]");

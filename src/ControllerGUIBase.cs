@@ -50,10 +50,12 @@ public class ControllerGUIBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Loading runs the game's time again, so that a load started from the pause finishes.
+    /// Loading runs the game's time and sound again, as after the pause or a mission's end, so
+    /// that the load finishes and the next scene is heard.
     /// </summary>
     protected void OnLoadingStarted()
     {
+        Managers.Instance.Audio.TurnOnGameSound();
         Managers.Instance.Game.Play();
     }
 

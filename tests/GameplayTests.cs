@@ -43,6 +43,9 @@ public class GameplayTests : GameTest
         Host.Hit(45);
         Assert.True(Shown("Splat Crash", UIType.Image));
         Assert.Equal("Your car is wrecked", Label("Lose Cause"));
+        Assert.True(Managers.Instance.Audio.gameSound.mute);
+        Host.Click("Restart");
+        Assert.False(Managers.Instance.Audio.gameSound.mute);
     }
 
     [Fact]
