@@ -213,7 +213,7 @@ public static class Host
     {
         StringBuilder shown = new StringBuilder();
         ManagerGame game = Managers.Instance.Game;
-        shown.AppendLine("> show: state " + game.state + ", money " + Managers.Instance.Economy.money + ", level " + game.levelCurrent + " of " + game.levelMax
+        shown.AppendLine("> show: state " + game.state + ", money " + Managers.Instance.Economy.money + ", level " + game.levelCurrent + ", max level " + game.levelMax
             + ", language " + Managers.Instance.Data.language + ", steering " + game.steeringType + ", time scale " + Time.timeScale);
         foreach (UIElement element in UnityEngine.Object.FindObjectsOfType<UIElement>())
         {
