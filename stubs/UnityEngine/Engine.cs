@@ -55,15 +55,9 @@ namespace UnityEngine
             {
                 building = null;
             }
-            foreach (GameObject go in built.Where(x => x.activeInHierarchy))
+            foreach (GameObject go in built)
             {
-                foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToArray())
-                {
-                    if (go.activeInHierarchy)
-                    {
-                        Wake(behaviour);
-                    }
-                }
+                WakeObject(go);
             }
         }
 
@@ -71,12 +65,20 @@ namespace UnityEngine
         {
             foreach (GameObject go in root.SelfAndDescendants().ToArray())
             {
-                foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToArray())
+                WakeObject(go);
+            }
+        }
+
+        /// <summary>
+        /// Wakes the object's behaviours while it stays active in the hierarchy.
+        /// </summary>
+        private static void WakeObject(GameObject go)
+        {
+            foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToArray())
+            {
+                if (go.activeInHierarchy)
                 {
-                    if (go.activeInHierarchy)
-                    {
-                        Wake(behaviour);
-                    }
+                    Wake(behaviour);
                 }
             }
         }
