@@ -58,8 +58,8 @@ public static class GameScene
         missions.missions.Add(Mission(1, "Bullet", 1, Part(GameRegime.Bots, 0, startPlayer, startBot, finish, forward)));
         missions.missions.Add(Mission(2, null, 0, Part(GameRegime.Timer, 30, startPlayer, null, finishStop, forward)));
         missions.missions.Add(Mission(3, "Tank", 2, Part(GameRegime.BotsTimer, 45, startPlayer, startBot, finish, backward)));
-        missions.missions.Add(Mission(4, "Rocket", 3, Part(GameRegime.Bots, 0, startPlayer, startBot, finish, forward),
-            Part(GameRegime.Bots, 0, startPlayer2, startBot2, finish2, new[] { new TransformDirection { parent = route2 } })));
+        missions.missions.Add(Mission(4, "Rocket", 3, Part(GameRegime.BotsTimer, 60, startPlayer, startBot, finish, forward),
+            Part(GameRegime.BotsTimer, 40, startPlayer2, startBot2, finish2, new[] { new TransformDirection { parent = route2 } })));
         missions.missions.Add(Mission(5, "Bullet", 3, Part(GameRegime.Bots, 0, startPlayer, startBot, finish, forward)));
 
         TaskController navigator = Build.Object("Navigator", Vector3.zero).AddComponent<TaskController>();

@@ -12,6 +12,7 @@ public class ControllerGUILoading : MonoBehaviour
         imageLoadingProgress;
 
     bool adShown;
+    bool loadingCompleted;
 
     float loadingProgress;
     public float minProgressAtStart = 0.15f;
@@ -45,6 +46,7 @@ public class ControllerGUILoading : MonoBehaviour
     {
         screenLoading.SetActive(true);
         imageLoadingProgress.fillAmount = 0.0f;
+        loadingCompleted = false;
     }
 
     /// <summary>
@@ -70,10 +72,11 @@ public class ControllerGUILoading : MonoBehaviour
             Managers.Instance.Ads.ShowAdvertisement(0f);
         }
 
-        // Once the fill passes 0.97 it snaps to full, and LOADING_COMPLETED is broadcast again on
-        // every later frame while the bar stays full.
-        if (imageLoadingProgress.fillAmount > 0.97f)
+        // Once the fill passes 0.97 it snaps to full, and LOADING_COMPLETED is broadcast once for
+        // each loading screen set up.
+        if (!loadingCompleted && imageLoadingProgress.fillAmount > 0.97f)
         {
+            loadingCompleted = true;
             imageLoadingProgress.fillAmount = 1.0f;
             Messenger.Broadcast("LOADING_COMPLETED", MessengerMode.DONT_REQUIRE_LISTENER);
         }

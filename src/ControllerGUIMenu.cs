@@ -13,6 +13,7 @@ public class ControllerGUIMenu : ControllerGUIBase
     private Dictionary<int, UIMainElement> mainElements;
     private int screenIndexCurrent;
     private string carModel;
+    private Coroutine giftStatusRoutine;
     public bool rewardedShown = false;
 
     protected override void Start()
@@ -292,7 +293,7 @@ public class ControllerGUIMenu : ControllerGUIBase
             // then restarts for this button.
             this.PopUp(true, string.Format(LocalePhrase("gratscash"), (object) Managers.Instance.Economy.GetActionSum("Everyday Gift").ToString()));
             Managers.Instance.Economy.OnEconomyActionHappened("Everyday Gift");
-            this.StartCoroutine(this.CheckButtonGiftStatus(buttonObj));
+            this.giftStatusRoutine = this.StartCoroutine(this.CheckButtonGiftStatus(buttonObj));
         }
     }
 
@@ -591,7 +592,7 @@ public class ControllerGUIMenu : ControllerGUIBase
             case "Earn":
                 break;
             case "Gift":
-                this.StartCoroutine(this.CheckButtonGiftStatus(obj));
+                this.giftStatusRoutine = this.StartCoroutine(this.CheckButtonGiftStatus(obj));
                 break;
         }
     }
@@ -603,22 +604,21 @@ public class ControllerGUIMenu : ControllerGUIBase
             case "Earn":
                 break;
             case "Gift":
-                // StopCoroutine is given a new enumerator, not the one started on activation.
-                this.StopCoroutine(this.CheckButtonGiftStatus(obj));
+                if (this.giftStatusRoutine != null)
+                    this.StopCoroutine(this.giftStatusRoutine);
                 break;
         }
     }
 
     /// <summary>
-    /// The button is made interactable both before and after waiting for an available video. The
-    /// loop only delays the end of the coroutine.
+    /// The button is made interactable once a rewarded video is available.
     /// </summary>
     private IEnumerator CheckButtonEarnStatus()
     {
         Button ButtonEarn = this.GetUIElement(UIType.Button, "Earn").GetComponent<Button>();
         Text TextEarn = this.GetUIElement(UIType.Label, "Earn").GetComponent<Text>();
         TextEarn.text = "+" + Managers.Instance.Economy.GetActionSum("Earn from Rewarded Video").ToString();
-        ButtonEarn.interactable = true;
+        ButtonEarn.interactable = false;
         WaitForSeconds wfs = new WaitForSeconds(1f);
         while (!Managers.Instance.Ads.AvailalbleRewardedVideo)
             yield return (object)wfs;

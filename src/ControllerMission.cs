@@ -41,6 +41,8 @@ public class ControllerMission : MonoBehaviour, IController
 
     private Coroutine countdownRoutine;
 
+    private Coroutine timerRoutine;
+
     public Mission missionCurrent { get; private set; }
     public SubMission submissionCurrent { get; private set; }
     public int missionIndexCurrent { get; private set; }
@@ -131,7 +133,7 @@ public class ControllerMission : MonoBehaviour, IController
         {
             testMission = true;
         }
-        missionCurrent = missions[missionIndexCurrent].track;
+        missionCurrent = testMission ? null : missions[missionIndexCurrent].track;
         if (missionCurrent == null)
         {
             testMission = true;
@@ -169,6 +171,8 @@ public class ControllerMission : MonoBehaviour, IController
         // Every spawned vehicle is frozen here and stays frozen until the countdown ends, so
         // rigidCarActive must already hold the player and any bot.
         Controllers.Instance.RCC.StopRigidbodies(rigidCarActive);
+        currentCountdown = startCountdown;
+        countDownComplete = 0;
         countdownRoutine = StartCoroutine(Countdown());
     }
 
@@ -261,7 +265,12 @@ public class ControllerMission : MonoBehaviour, IController
     {
         Waypoints();
         restTime = submissionCurrent.timerAmount;
-        StartCoroutine(TimerHandler());
+        // The timer of an earlier submission stops, so one timer counts the rest time.
+        if (timerRoutine != null)
+        {
+            StopCoroutine(timerRoutine);
+        }
+        timerRoutine = StartCoroutine(TimerHandler());
     }
 
     IEnumerator TimerHandler()

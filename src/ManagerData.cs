@@ -141,10 +141,10 @@ public class ManagerData : MonoBehaviour, IManager
 
     void LoadPlayerSavings()
     {
+        var filePath = Path.Combine(Application.persistentDataPath, fileNameForSavings);
         try
         {
             var savings = new Dictionary<string, object>();
-            var filePath = Path.Combine(Application.persistentDataPath, fileNameForSavings);
             savings = DataSerializer.ReadBinaryFile<Dictionary<string, object>>(filePath);         // Вся сэйвинг система
 
             // Получение данных из сэйвинг системы
@@ -159,8 +159,14 @@ public class ManagerData : MonoBehaviour, IManager
             levelLastPlayed = savings.TryGetValue("Level Last Played", out val) ? (int)val : 1;
             carLastChosen = savings.TryGetValue("Car Last Chosen", out val) ? (string)val : "Bullet";
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            // An unreadable save is kept beside the fresh one, not written over.
+            if (File.Exists(filePath))
+            {
+                Debug.LogError("Savings could not be read and are kept in " + fileNameForSavings + ".bak: " + e.Message);
+                File.Copy(filePath, filePath + ".bak", true);
+            }
             CreatePlayerSavings();
         }
     }

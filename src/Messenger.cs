@@ -61,6 +61,10 @@ public static class Messenger {
 		// The returnCall overload asks for Func<TReturn> listeners instead.
 		var delegates = MessengerInternal.GetInvocationList<Func<TReturn>>( eventType );
 
+		if( delegates == null ) {
+			return;
+		}
+
 		// Select is lazy, so each listener runs just before its result goes to returnCall.
 		foreach( var result in delegates.Select( del => del() ) ) {
 			returnCall( result );
@@ -122,6 +126,10 @@ public static class Messenger<T> {
 		MessengerInternal.OnBroadcasting( eventType, mode );
 
 		var delegates = MessengerInternal.GetInvocationList<Func<T, TReturn>>( eventType );
+
+		if( delegates == null ) {
+			return;
+		}
 
 		// Lazy Select runs each listener right before its result goes to returnCall.
 		foreach( var result in delegates.Select( del => del( arg1 ) ) ) {
@@ -187,6 +195,10 @@ public static class Messenger<T, U> {
 		MessengerInternal.OnBroadcasting( eventType, mode );
 
 		var delegates = MessengerInternal.GetInvocationList<Func<T, U, TReturn>>( eventType );
+
+		if( delegates == null ) {
+			return;
+		}
 
 		// Lazy Select runs each listener right before its result goes to returnCall.
 		foreach( var result in delegates.Select( del => del( arg1, arg2 ) ) ) {

@@ -24,6 +24,13 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void ALevelPastTheTracksPlaysTheFirstTrack()
+    {
+        Play(9);
+        Assert.Equal(0, Controllers.Instance.Missions.missionIndexCurrent);
+    }
+
+    [Fact]
     public void TheMissionSpawnsTheCarsAndHoldsThemThroughTheCountdown()
     {
         Managers.Instance.Player.GetCarSettings("Bullet").upgrades.acceleration = 4;
@@ -113,8 +120,11 @@ public class MissionTests : GameTest
         Assert.Null(GameObject.Find("Finish"));
         Assert.Equal(1, Controllers.Instance.Missions.submissionIndexCurrent);
         Assert.Equal(Position("Start Player 2").ToString(), PlayerCar.transform.position.ToString());
-        Host.Wait(0.1f);
+        Assert.Equal("00:40", Label("Mission Timer", UIType.Timer));
+        Host.Wait(5);
         Assert.Equal(Position("WP2 1").ToString(), Position("Navigator").ToString());
+        Host.Wait(9.5f);
+        Assert.Equal("00:30", Label("Mission Timer", UIType.Timer));
         Finish("Finish 2");
         Assert.True(Shown("Win Main"));
     }

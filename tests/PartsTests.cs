@@ -65,6 +65,11 @@ public class MessengerTests : IDisposable
         Messenger<int>.RemoveListener("TEST_RETURN", twice);
         Messenger<int>.RemoveListener("TEST_RETURN", thrice);
         Assert.Equal(new[] { 10, 15 }, results);
+
+        Messenger.Broadcast<int>("TEST_RETURN", results.Add, MessengerMode.DONT_REQUIRE_LISTENER);
+        Messenger<int>.Broadcast<int>("TEST_RETURN", 5, results.Add, MessengerMode.DONT_REQUIRE_LISTENER);
+        Messenger<int, int>.Broadcast<int>("TEST_RETURN", 5, 6, results.Add, MessengerMode.DONT_REQUIRE_LISTENER);
+        Assert.Equal(2, results.Count);
     }
 }
 

@@ -41,6 +41,7 @@ public class StartTests : GameTest
         Host.Start();
         Assert.Equal(5000, Managers.Instance.Economy.money);
         Assert.Equal(1, Managers.Instance.Game.levelMax);
+        Assert.Equal("not a save", File.ReadAllText(SaveFile + ".bak"));
     }
 
     [Fact]
