@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 public class ControllerGUIMenu : ControllerGUIBase
 {
@@ -24,21 +23,21 @@ public class ControllerGUIMenu : ControllerGUIBase
     protected override void Subscribe()
     {
         base.Subscribe();
-        Messenger<bool>.AddListener("GARAGE_NEXT_CAR", new Action<bool>(this.OnGarageNextCar));
-        Messenger<bool>.AddListener("GARAGE_PREVIOUS_CAR", new Action<bool>(this.OnGaragePreviousCar));
-        Messenger<string>.AddListener("GARAGE_CAR_VIEWED", new Action<string>(this.OnCarViewed));
-        Messenger.AddListener("MONEY_NOT_ENOUGH", new Action(this.OnMoneyNotEnough));
-        Messenger.AddListener("REWARDED_VIDEO_SHOWN", new Action(this.OnRewardedVideoShown));
+        Messenger<bool>.AddListener("GARAGE_NEXT_CAR", this.OnGarageNextCar);
+        Messenger<bool>.AddListener("GARAGE_PREVIOUS_CAR", this.OnGaragePreviousCar);
+        Messenger<string>.AddListener("GARAGE_CAR_VIEWED", this.OnCarViewed);
+        Messenger.AddListener("MONEY_NOT_ENOUGH", this.OnMoneyNotEnough);
+        Messenger.AddListener("REWARDED_VIDEO_SHOWN", this.OnRewardedVideoShown);
     }
 
     protected override void Unsubscribe()
     {
         base.Unsubscribe();
-        Messenger<bool>.RemoveListener("GARAGE_NEXT_CAR", new Action<bool>(this.OnGarageNextCar));
-        Messenger<bool>.RemoveListener("GARAGE_PREVIOUS_CAR", new Action<bool>(this.OnGaragePreviousCar));
-        Messenger<string>.RemoveListener("GARAGE_CAR_VIEWED", new Action<string>(this.OnCarViewed));
-        Messenger.RemoveListener("MONEY_NOT_ENOUGH", new Action(this.OnMoneyNotEnough));
-        Messenger.RemoveListener("REWARDED_VIDEO_SHOWN", new Action(this.OnRewardedVideoShown));
+        Messenger<bool>.RemoveListener("GARAGE_NEXT_CAR", this.OnGarageNextCar);
+        Messenger<bool>.RemoveListener("GARAGE_PREVIOUS_CAR", this.OnGaragePreviousCar);
+        Messenger<string>.RemoveListener("GARAGE_CAR_VIEWED", this.OnCarViewed);
+        Messenger.RemoveListener("MONEY_NOT_ENOUGH", this.OnMoneyNotEnough);
+        Messenger.RemoveListener("REWARDED_VIDEO_SHOWN", this.OnRewardedVideoShown);
     }
 
     protected void OnRewardedVideoShown()
@@ -57,7 +56,7 @@ public class ControllerGUIMenu : ControllerGUIBase
             return;
         this.rewardedShown = false;
         // The pop-up shows the sum read before OnEconomyActionHappened records the earning.
-        this.PopUp(true, string.Format(LocalePhrase("gratscash"), (object) Managers.Instance.Economy.GetActionSum("Earn from Rewarded Video")));
+        this.PopUp(true, string.Format(LocalePhrase("gratscash"), Managers.Instance.Economy.GetActionSum("Earn from Rewarded Video")));
         Managers.Instance.Economy.OnEconomyActionHappened("Earn from Rewarded Video");
         this.StartCoroutine(this.CheckButtonEarnStatus());
     }
@@ -66,14 +65,14 @@ public class ControllerGUIMenu : ControllerGUIBase
     {
         if (uiElement.type != UIType.Button)
             return;
-        this.OnButtonActivated(uiElement.elementName, ((Component) uiElement).gameObject);
+        this.OnButtonActivated(uiElement.elementName, uiElement.gameObject);
     }
 
     protected override void OnUIElementDeactivated(UIElement uiElement)
     {
         if (uiElement.type != UIType.Button)
             return;
-        this.OnButtonDeactivated(((Object) uiElement).name, ((Component) uiElement).gameObject);
+        this.OnButtonDeactivated(uiElement.name, uiElement.gameObject);
     }
 
     /// <summary>
@@ -84,7 +83,7 @@ public class ControllerGUIMenu : ControllerGUIBase
     {
         if (action.id.IndexOf("Car") >= 0)
         {
-            this.PopUp(true, string.Format(LocalePhrase("gratsboughtcar"), (object) this.carModel));
+            this.PopUp(true, string.Format(LocalePhrase("gratsboughtcar"), this.carModel));
             this.ButtonSelectCar();
         }
         this.UpdateCash();
@@ -278,7 +277,7 @@ public class ControllerGUIMenu : ControllerGUIBase
         this.BaseButtonEvents();
         Managers.Instance.Audio.PlayButtonSound();
         UIElement component = buttonObj.GetComponent<UIElement>();
-        if ((Object) component == (Object) null || component.type != UIType.Button)
+        if (component == null || component.type != UIType.Button)
             return;
         string elementName = component.elementName;
         if (elementName == "Earn")
@@ -287,11 +286,11 @@ public class ControllerGUIMenu : ControllerGUIBase
         }
         else
         {
-            if (!(elementName == "Gift"))
+            if (elementName != "Gift")
                 return;
             // The gift sum is read before OnEconomyActionHappened records the claim. The countdown
             // then restarts for this button.
-            this.PopUp(true, string.Format(LocalePhrase("gratscash"), (object) Managers.Instance.Economy.GetActionSum("Everyday Gift").ToString()));
+            this.PopUp(true, string.Format(LocalePhrase("gratscash"), Managers.Instance.Economy.GetActionSum("Everyday Gift").ToString()));
             Managers.Instance.Economy.OnEconomyActionHappened("Everyday Gift");
             this.giftStatusRoutine = this.StartCoroutine(this.CheckButtonGiftStatus(buttonObj));
         }
@@ -342,7 +341,7 @@ public class ControllerGUIMenu : ControllerGUIBase
 
     private void ConfirmPanel(bool show)
     {
-        ((Component) this.GetUIElement(UIType.Panel, "Confirm Upgrades")).gameObject.SetActive(show);
+        this.GetUIElement(UIType.Panel, "Confirm Upgrades").gameObject.SetActive(show);
     }
 
     /// <summary>
@@ -365,7 +364,7 @@ public class ControllerGUIMenu : ControllerGUIBase
     private void RefreshUIMainElement(UIElement element)
     {
         // Passing true includes inactive children, so hidden panels are refreshed as well.
-        UIElement[] componentsInChildren = ((Component) element).GetComponentsInChildren<UIElement>(true);
+        UIElement[] componentsInChildren = element.GetComponentsInChildren<UIElement>(true);
         if (componentsInChildren == null)
             return;
         for (int index = 0; index < componentsInChildren.Length; ++index)
@@ -445,7 +444,7 @@ public class ControllerGUIMenu : ControllerGUIBase
 
     private void RefreshUIElementPanel(UIElement element)
     {
-        if (!(element.elementName == "Confirm Upgrades"))
+        if (element.elementName != "Confirm Upgrades")
             return;
         if (Managers.Instance.Player.UpgradeChanged())
             this.ShowConfirmPanel();
@@ -463,7 +462,7 @@ public class ControllerGUIMenu : ControllerGUIBase
             this.UpdateLevels();
         if (element.elementName == "Garage")
             this.HideConfirmPanel();
-        if (!(element.elementName == "Daily Challenge"))
+        if (element.elementName != "Daily Challenge")
             return;
         this.StartCoroutine(this.UpdateDailyChallenge());
     }
@@ -485,7 +484,7 @@ public class ControllerGUIMenu : ControllerGUIBase
             // activate them.
             this.mainElements.Add(uiElementOrder.order, uiElementOrder.group);
             foreach (UIElement uiElement in uiElementOrder.group.element)
-                ((Component) uiElement).gameObject.SetActive(false);
+                uiElement.gameObject.SetActive(false);
         }
     }
 
@@ -502,12 +501,12 @@ public class ControllerGUIMenu : ControllerGUIBase
         int levelMax = Managers.Instance.Game.levelMax;
         for (int index = 0; index < levelMax; ++index)
         {
-            ((Component) uiToggleArray[index]).GetComponent<Button>().interactable = true;
+            uiToggleArray[index].GetComponent<Button>().interactable = true;
             uiToggleArray[index].TurnOn("Level Unlocked");
         }
         for (int index = levelMax; index < elementContainString.Length; ++index)
         {
-            ((Component) uiToggleArray[index]).GetComponent<Button>().interactable = false;
+            uiToggleArray[index].GetComponent<Button>().interactable = false;
             uiToggleArray[index].TurnOn("Level Locked");
         }
     }
@@ -534,7 +533,7 @@ public class ControllerGUIMenu : ControllerGUIBase
                 dailyChallenge.TurnOn("Not Win Yet");
                 button.TurnOn("Play");
                 // Bot name keys start at "botname1", so nameIndex 0 maps to "botname1".
-                this.GetUIElement(UIType.Label, "Daily Challenge Not Win Yet").GetComponent<Text>().text = string.Format(LocalePhrase("winbotnameforcash"), (object) LocalePhrase("botname" + (Managers.Instance.Game.dailyChallenge.nameIndex + 1).ToString()), (object) Managers.Instance.Game.dailyChallenge.model, (object) Managers.Instance.Game.dailyChallenge.reward);
+                this.GetUIElement(UIType.Label, "Daily Challenge Not Win Yet").GetComponent<Text>().text = string.Format(LocalePhrase("winbotnameforcash"), LocalePhrase("botname" + (Managers.Instance.Game.dailyChallenge.nameIndex + 1).ToString()), Managers.Instance.Game.dailyChallenge.model, Managers.Instance.Game.dailyChallenge.reward);
                 button.GetComponent<Button>().interactable = true;
             }
             else
@@ -545,9 +544,9 @@ public class ControllerGUIMenu : ControllerGUIBase
                 button.GetComponent<Button>().interactable = false;
                 // The remaining time is read three times per tick, so its parts can come from
                 // slightly different moments. Hours ignores whole days.
-                text.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (object) Managers.Instance.Game.RestTimeToChallenge().Hours, (object) Managers.Instance.Game.RestTimeToChallenge().Minutes, (object) Managers.Instance.Game.RestTimeToChallenge().Seconds);
+                text.text = string.Format("{0:D2}:{1:D2}:{2:D2}", Managers.Instance.Game.RestTimeToChallenge().Hours, Managers.Instance.Game.RestTimeToChallenge().Minutes, Managers.Instance.Game.RestTimeToChallenge().Seconds);
             }
-            yield return (object) wfs;
+            yield return wfs;
         }
     }
 
@@ -621,7 +620,7 @@ public class ControllerGUIMenu : ControllerGUIBase
         ButtonEarn.interactable = false;
         WaitForSeconds wfs = new WaitForSeconds(1f);
         while (!Managers.Instance.Ads.AvailalbleRewardedVideo)
-            yield return (object)wfs;
+            yield return wfs;
         ButtonEarn.interactable = true;
     }
 
@@ -634,22 +633,12 @@ public class ControllerGUIMenu : ControllerGUIBase
     {
         string ecValue = "Everyday Gift";
         UIElement[] elements = obj.GetComponentsInChildren<UIElement>(true);
-        GameObject panelTimer = Enumerable.First<UIElement>((IEnumerable<UIElement>)elements, (Func<UIElement, bool>)(x =>
-        {
-        if (x.type == UIType.Panel)
-            return x.elementName == "Timer Gift";
-        return false;
-        })).gameObject;
-        GameObject PanelGift = Enumerable.First<UIElement>((IEnumerable<UIElement>)elements, (Func<UIElement, bool>)(x =>
-        {
-        if (x.type == UIType.Panel)
-            return x.elementName == "Gift";
-        return false;
-        })).gameObject;
+        GameObject panelTimer = elements.First(x => x.type == UIType.Panel && x.elementName == "Timer Gift").gameObject;
+        GameObject PanelGift = elements.First(x => x.type == UIType.Panel && x.elementName == "Gift").gameObject;
         panelTimer.SetActive(false);
         PanelGift.SetActive(false);
-        Text textTimer = Enumerable.First<UIElement>((IEnumerable<UIElement>)elements, (Func<UIElement, bool>)(x => x.type == UIType.Timer)).GetComponent<Text>();
-        Text textGift = Enumerable.First<UIElement>((IEnumerable<UIElement>)elements, (Func<UIElement, bool>)(x => x.type == UIType.Label)).GetComponent<Text>();
+        Text textTimer = elements.First(x => x.type == UIType.Timer).GetComponent<Text>();
+        Text textGift = elements.First(x => x.type == UIType.Label).GetComponent<Text>();
         Button buttonGift = obj.GetComponent<Button>();
         buttonGift.interactable = false;
         TimeSpan restTime = Managers.Instance.Economy.restTimeToEconomicValue(ecValue);
@@ -658,8 +647,8 @@ public class ControllerGUIMenu : ControllerGUIBase
         while (restTime > TimeSpan.Zero)
         {
             panelTimer.SetActive(true);
-            textTimer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (object) restTime.Hours, (object) restTime.Minutes, (object) restTime.Seconds);
-            yield return (object)new WaitForSeconds(1f);
+            textTimer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", restTime.Hours, restTime.Minutes, restTime.Seconds);
+            yield return new WaitForSeconds(1f);
             restTime = Managers.Instance.Economy.restTimeToEconomicValue(ecValue);
         }
         panelTimer.SetActive(false);
@@ -675,13 +664,13 @@ public class ControllerGUIMenu : ControllerGUIBase
     public void PopUp(bool enable, string newText)
     {
         UIElement uiElement = this.FindOverlayByName("Pop Up");
-        if ((Object) uiElement == (Object) null)
+        if (uiElement == null)
             return;
-        ((Component) uiElement).gameObject.SetActive(enable);
+        uiElement.gameObject.SetActive(enable);
         if (!enable)
             return;
         this.BaseButtonEvents();
-        ((Component) uiElement).GetComponentInChildren<Text>().text = newText;
+        uiElement.GetComponentInChildren<Text>().text = newText;
     }
 
     /// <summary>
@@ -700,11 +689,11 @@ public class ControllerGUIMenu : ControllerGUIBase
         if (this.screenIndexCurrent > 0)
         {
             for (int index = 0; index < this.mainElements[this.screenIndexCurrent].element.Length; ++index)
-                ((Component) this.mainElements[this.screenIndexCurrent].element[index]).gameObject.SetActive(false);
+                this.mainElements[this.screenIndexCurrent].element[index].gameObject.SetActive(false);
         }
         ++this.screenIndexCurrent;
         for (int index = 0; index < this.mainElements[this.screenIndexCurrent].element.Length; ++index)
-            ((Component) this.mainElements[this.screenIndexCurrent].element[index]).gameObject.SetActive(true);
+            this.mainElements[this.screenIndexCurrent].element[index].gameObject.SetActive(true);
         this.SetStateFromUIElement(this.mainElements[this.screenIndexCurrent].elementNameMain);
         this.RefreshScreen();
         this.UpdateCash();
@@ -724,10 +713,10 @@ public class ControllerGUIMenu : ControllerGUIBase
             return;
         this.StopAllCoroutines();
         for (int index = 0; index < this.mainElements[this.screenIndexCurrent].element.Length; ++index)
-            ((Component) this.mainElements[this.screenIndexCurrent].element[index]).gameObject.SetActive(false);
+            this.mainElements[this.screenIndexCurrent].element[index].gameObject.SetActive(false);
         --this.screenIndexCurrent;
         for (int index = 0; index < this.mainElements[this.screenIndexCurrent].element.Length; ++index)
-            ((Component) this.mainElements[this.screenIndexCurrent].element[index]).gameObject.SetActive(true);
+            this.mainElements[this.screenIndexCurrent].element[index].gameObject.SetActive(true);
         this.SetStateFromUIElement(this.mainElements[this.screenIndexCurrent].elementNameMain);
         this.RefreshScreen();
         this.UpdateCash();
