@@ -125,13 +125,13 @@ public class ControllerGUIMenu : ControllerGUIBase
     /// </summary>
     private void VizualizeCharacteristic(string model, bool saved)
     {
-        string str = !saved ? "Possible" : "Current";
+        string suffix = !saved ? "Possible" : "Current";
         List<string> gameParameters = Managers.Instance.Player.gameParameters;
         for (int index = 0; index < gameParameters.Count; ++index)
         {
-            Image component = this.GetUIElement(UIType.Image, gameParameters[index] + " " + str).GetComponent<Image>();
-            float num = !saved ? Managers.Instance.Player.GetVizualParameterCurrent(model, gameParameters[index]) : Managers.Instance.Player.GetVizualParameterSaved(model, gameParameters[index]);
-            component.fillAmount = 0.985f * num;
+            Image image = this.GetUIElement(UIType.Image, gameParameters[index] + " " + suffix).GetComponent<Image>();
+            float value = !saved ? Managers.Instance.Player.GetVizualParameterCurrent(model, gameParameters[index]) : Managers.Instance.Player.GetVizualParameterSaved(model, gameParameters[index]);
+            image.fillAmount = 0.985f * value;
         }
     }
 
@@ -276,10 +276,10 @@ public class ControllerGUIMenu : ControllerGUIBase
     {
         this.BaseButtonEvents();
         Managers.Instance.Audio.PlayButtonSound();
-        UIElement component = buttonObj.GetComponent<UIElement>();
-        if (component == null || component.type != UIType.Button)
+        UIElement element = buttonObj.GetComponent<UIElement>();
+        if (element == null || element.type != UIType.Button)
             return;
-        string elementName = component.elementName;
+        string elementName = element.elementName;
         if (elementName == "Earn")
         {
             Managers.Instance.Ads.ShowRewardedVideo();
@@ -494,20 +494,20 @@ public class ControllerGUIMenu : ControllerGUIBase
         // unlocked by position, not by name. With levelMax 3 and 5 buttons, indexes 0–2 are
         // unlocked and 3–4 are locked. If levelMax is larger than the button count, the first loop
         // runs out of range.
-        UIElement[] elementContainString = this.GetUIElementContainString(UIType.Button, "Level");
-        UIToggle[] uiToggleArray = new UIToggle[elementContainString.Length];
-        for (int index = 0; index < elementContainString.Length; ++index)
-            uiToggleArray[index] = (UIToggle) elementContainString[index];
+        UIElement[] levelButtons = this.GetUIElementContainString(UIType.Button, "Level");
+        UIToggle[] levelToggles = new UIToggle[levelButtons.Length];
+        for (int index = 0; index < levelButtons.Length; ++index)
+            levelToggles[index] = (UIToggle) levelButtons[index];
         int levelMax = Managers.Instance.Game.levelMax;
         for (int index = 0; index < levelMax; ++index)
         {
-            uiToggleArray[index].GetComponent<Button>().interactable = true;
-            uiToggleArray[index].TurnOn("Level Unlocked");
+            levelToggles[index].GetComponent<Button>().interactable = true;
+            levelToggles[index].TurnOn("Level Unlocked");
         }
-        for (int index = levelMax; index < elementContainString.Length; ++index)
+        for (int index = levelMax; index < levelButtons.Length; ++index)
         {
-            uiToggleArray[index].GetComponent<Button>().interactable = false;
-            uiToggleArray[index].TurnOn("Level Locked");
+            levelToggles[index].GetComponent<Button>().interactable = false;
+            levelToggles[index].TurnOn("Level Locked");
         }
     }
 
@@ -552,25 +552,25 @@ public class ControllerGUIMenu : ControllerGUIBase
 
     private void UpdateUpgradeButton(string upgrade)
     {
-        UIElement uiElement1 = this.GetUIElement(UIType.Button, upgrade);
+        UIElement button = this.GetUIElement(UIType.Button, upgrade);
         EconomyAction action = Managers.Instance.Economy.GetAction(upgrade + " " + Managers.Instance.Player.car);
         // Reaching upgradesCount means the upgrade is maxed: the button is disabled and the "Level
         // Max" panel is shown. Otherwise the label shows the next price, sums[level], so level 0
         // shows sums[0].
         if (action.level == Managers.Instance.Player.upgradesCount)
         {
-            this.ActiveChildUIElement(uiElement1, UIType.Panel, "Level Up", false);
-            this.ActiveChildUIElement(uiElement1, UIType.Panel, "Level Max", true);
-            uiElement1.GetComponent<Button>().interactable = false;
+            this.ActiveChildUIElement(button, UIType.Panel, "Level Up", false);
+            this.ActiveChildUIElement(button, UIType.Panel, "Level Max", true);
+            button.GetComponent<Button>().interactable = false;
         }
         else
         {
-            uiElement1.GetComponent<Button>().interactable = true;
-            this.ActiveChildUIElement(uiElement1, UIType.Panel, "Level Max", false);
-            UIElement uiElement2 = this.FindChildUIElement(uiElement1, UIType.Panel, "Level Up");
-            uiElement2.gameObject.SetActive(true);
-            Text component = this.FindChildUIElement(uiElement2, UIType.Label, upgrade).GetComponent<Text>();
-            component.text = action.sums[action.level].ToString();
+            button.GetComponent<Button>().interactable = true;
+            this.ActiveChildUIElement(button, UIType.Panel, "Level Max", false);
+            UIElement levelUp = this.FindChildUIElement(button, UIType.Panel, "Level Up");
+            levelUp.gameObject.SetActive(true);
+            Text price = this.FindChildUIElement(levelUp, UIType.Label, upgrade).GetComponent<Text>();
+            price.text = action.sums[action.level].ToString();
         }
     }
 
