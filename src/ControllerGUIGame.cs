@@ -18,10 +18,6 @@ public class ControllerGUIGame : ControllerGUIBase, IController
     private bool waterOnScreen = false;
     private bool inWater = false;
 
-    public ControllerGUIGame()
-    {
-    }
-
     #region INIT
     public void Initialize()
     {
@@ -93,7 +89,7 @@ public class ControllerGUIGame : ControllerGUIBase, IController
     /// </summary>
     void OnCountdown(int rest)
     {
-        UIElement uiElement = (UIElement)GetUIElement(UIType.Overlay, "Countdown");
+        UIElement uiElement = GetUIElement(UIType.Overlay, "Countdown");
         uiElement.gameObject.SetActive(true);
 
         // The zero check must come before the negative check, so the start word stays visible
@@ -129,7 +125,7 @@ public class ControllerGUIGame : ControllerGUIBase, IController
     /// </summary>
     void OnRestTimer(float amount)
     {
-        Text label = (Text)GetUIElement(UIType.Timer, "Mission Timer").GetComponent<Text>();
+        Text label = GetUIElement(UIType.Timer, "Mission Timer").GetComponent<Text>();
         label.gameObject.SetActive(true);
         System.TimeSpan ts = System.TimeSpan.FromSeconds(amount);
         label.text = string.Format("{0:00}:{1:00}", ts.Minutes, ts.Seconds);
@@ -141,8 +137,8 @@ public class ControllerGUIGame : ControllerGUIBase, IController
     /// </summary>
     void OnRestOfNitroChanged(float newRest)
     {
-        Image fill = (Image)GetUIElement(UIType.Image, "Nitro Fill").GetComponent<Image>();
-        fill.fillAmount = (float)newRest / 110.0f;
+        Image fill = GetUIElement(UIType.Image, "Nitro Fill").GetComponent<Image>();
+        fill.fillAmount = newRest / 110.0f;
     }
 
     /// <summary>
@@ -151,7 +147,7 @@ public class ControllerGUIGame : ControllerGUIBase, IController
     /// </summary>
     void OnPlayerCrashed()
     {
-        Image splat = (Image)GetUIElement(UIType.Image, "Splat Crash").GetComponent<Image>();
+        Image splat = GetUIElement(UIType.Image, "Splat Crash").GetComponent<Image>();
         splat.sprite = splatCrash [Random.Range(0, splatCrash.Length)];
         splat.gameObject.SetActive(true);
     }
@@ -172,7 +168,7 @@ public class ControllerGUIGame : ControllerGUIBase, IController
 
             Managers.Instance.Audio.PlayMudSound();
 
-            Image splat = (Image)GetUIElement(UIType.Image, "Splat Water").GetComponent<Image>();
+            Image splat = GetUIElement(UIType.Image, "Splat Water").GetComponent<Image>();
             splat.sprite = splatWater [Random.Range(0, splatWater.Length)];
 
             // The splash fades in over 0.1 s and then out over 2 s, so a splash lasts about 2.1 s
@@ -218,7 +214,7 @@ public class ControllerGUIGame : ControllerGUIBase, IController
             splashOnScreen = true;
             Managers.Instance.Audio.PlayMudSound();
 
-            Image splat = (Image)GetUIElement(UIType.Image, "Splat Mud").GetComponent<Image>();
+            Image splat = GetUIElement(UIType.Image, "Splat Mud").GetComponent<Image>();
             splat.sprite = splatMud [Random.Range(0, splatMud.Length)];
            
             splat.DOFade(1, 0.1f).OnComplete(() =>
@@ -239,7 +235,7 @@ public class ControllerGUIGame : ControllerGUIBase, IController
     /// </summary>
     public void ShowWinPanel(int reward)
     {
-        UIElement overlay = GetUIElement(UIType.Button, "Next Level");
+        UIElement nextLevel = GetUIElement(UIType.Button, "Next Level");
         UIElement panel;
 
         GameMode gameMode = Managers.Instance.Game.playMode;
@@ -261,11 +257,11 @@ public class ControllerGUIGame : ControllerGUIBase, IController
         // meaning the last level has been reached.
         if (Managers.Instance.Game.levelCurrent == Managers.Instance.Game.LevelCount)
         {
-            overlay.gameObject.SetActive(false);
+            nextLevel.gameObject.SetActive(false);
         }
         else
         {
-            overlay.gameObject.SetActive(true);
+            nextLevel.gameObject.SetActive(true);
         }
 
         panel.gameObject.SetActive(true);
