@@ -216,7 +216,7 @@ public class ControllerMission : MonoBehaviour, IController
         {
             return null;
         }
-        GameObject makeVehicle = Instantiate(prefab, spawnPoint.position, spawnPoint.rotation) as GameObject;
+        GameObject makeVehicle = Instantiate(prefab, spawnPoint.position, spawnPoint.rotation);
         makeVehicle.name = carName;
         makeVehicle.tag = carTag;
         // The inactive children are included, so colliders enabled later also carry the vehicle
@@ -303,31 +303,30 @@ public class ControllerMission : MonoBehaviour, IController
         {
             return;
         }
-        AISettings carSettings = Resources.Load("Cars/AI Settings") as AISettings;
+        AISettings aiSettings = Resources.Load("Cars/AI Settings") as AISettings;
         GameMode playMode = Managers.Instance.Game.playMode;
-        string survivedModel = missions[missionIndexCurrent].bot.model;
-        if (string.IsNullOrEmpty(survivedModel))
+        string botModel = missions[missionIndexCurrent].bot.model;
+        if (string.IsNullOrEmpty(botModel))
         {
             return;
         }
         // Throws if no AI settings entry matches the bot's level, since .characteristic is read on
         // the result of Array.Find.
-        CarCharacteristics characteristic = Array.Find(carSettings.RCCSettings, x => x.level == missions[missionIndexCurrent].bot.RCCSettings).characteristic;
+        CarCharacteristics characteristic = Array.Find(aiSettings.RCCSettings, x => x.level == missions[missionIndexCurrent].bot.RCCSettings).characteristic;
         // The daily challenge's bot races in its own model and characteristics.
         if (playMode == GameMode.DailyChallenge)
         {
-            survivedModel = Managers.Instance.Game.dailyChallenge.model;
+            botModel = Managers.Instance.Game.dailyChallenge.model;
             characteristic = Managers.Instance.Game.dailyChallenge.characteristics;
         }
-        string carName = "AI " + survivedModel + " " + missions[missionIndexCurrent].bot.RCCSettings;
+        string carName = "AI " + botModel + " " + missions[missionIndexCurrent].bot.RCCSettings;
 
-        GameObject survivedCar = Controllers.Instance.Player.FindVehicle(survivedModel);
-        botCurrent = Spawn(survivedCar, submissionCurrent.positionStartBot, carName, "Bot");
+        GameObject botPrefab = Controllers.Instance.Player.FindVehicle(botModel);
+        botCurrent = Spawn(botPrefab, submissionCurrent.positionStartBot, carName, "Bot");
         Controllers.Instance.RCC.ApllyCharacteristic(botCurrent.GetComponent<RCC_CarControllerV3>(), characteristic);
         rigidCarActive.Add(botCurrent.GetComponent<Rigidbody>());
         Waypoints();
-        RCC_AICarController aiController;
-        aiController = botCurrent.AddComponent<RCC_AICarController>();
+        RCC_AICarController aiController = botCurrent.AddComponent<RCC_AICarController>();
         aiController.nextWaypointPassRadius = missions[missionIndexCurrent].bot.AISettings.nextWaypointRadius;
         //Renderer color of bot
         MeshRenderer[] renderers = botCurrent.GetComponentsInChildren<MeshRenderer>();
@@ -339,16 +338,14 @@ public class ControllerMission : MonoBehaviour, IController
 
     private void Player()
     {
-        GameMode playMode = Managers.Instance.Game.playMode;
-
-        string survivedModel = Managers.Instance.Player.car;
+        string playerModel = Managers.Instance.Player.car;
         CarCharacteristics characteristic = Managers.Instance.Player.CalculateCarCharacteristic();
-        string carName = "Player " + survivedModel;
-        GameObject survivedCar = Controllers.Instance.Player.FindVehicle(survivedModel);
+        string carName = "Player " + playerModel;
+        GameObject playerPrefab = Controllers.Instance.Player.FindVehicle(playerModel);
         // An unknown saved model falls back to the first vehicle in the player controller's list.
-        GameObject survivedPlayer = ((survivedCar == null)) ? Spawn(Controllers.Instance.Player.vehicles[0], submissionCurrent.positionStartPlayer, carName, "Player") : Spawn(survivedCar, submissionCurrent.positionStartPlayer, carName, "Player");
-        Controllers.Instance.Player.SetPlayer(survivedPlayer);
-        Controllers.Instance.RCC.ApllyCharacteristic(survivedPlayer.GetComponent<RCC_CarControllerV3>(), characteristic);
+        GameObject playerCar = (playerPrefab == null) ? Spawn(Controllers.Instance.Player.vehicles[0], submissionCurrent.positionStartPlayer, carName, "Player") : Spawn(playerPrefab, submissionCurrent.positionStartPlayer, carName, "Player");
+        Controllers.Instance.Player.SetPlayer(playerCar);
+        Controllers.Instance.RCC.ApllyCharacteristic(playerCar.GetComponent<RCC_CarControllerV3>(), characteristic);
         rigidCarActive.Add(Controllers.Instance.Player.player.GetComponent<Rigidbody>());
     }
 
@@ -393,7 +390,7 @@ public class ControllerMission : MonoBehaviour, IController
         }
         // The max level rises only when the highest unlocked level is replayed and more levels
         // remain.
-        if (((Managers.Instance.Game.levelCurrent == Managers.Instance.Game.levelMax)) && ((Managers.Instance.Game.levelMax < Managers.Instance.Game.LevelCount)))
+        if (Managers.Instance.Game.levelCurrent == Managers.Instance.Game.levelMax && Managers.Instance.Game.levelMax < Managers.Instance.Game.LevelCount)
         {
             Managers.Instance.Game.IncreaseMaxLevel();
         }
