@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,7 +12,6 @@ public class DynamicRectTransfom : MonoBehaviour {
 	private RectTransform parent;
 	private RectTransform child;
 	private float eps = 0.00001f;
-	private static Dictionary<string, int> ev;
 
 	/// <summary>
 	/// Height alignment takes precedence over width alignment when both are set.

@@ -3,13 +3,12 @@ using UnityEngine;
 
 public class ManagerPlayer : MonoBehaviour, IManager
 {
+    public int upgradesCount;
+    public string car { get; private set; }
     /// <summary>
     /// Each configured bound is added under its characteristic name; a duplicate name makes
     /// Dictionary.Add throw.
     /// </summary>
-    private static Dictionary<string, int> eu;
-    public int upgradesCount;
-    public string car { get; private set; }
     public Dictionary<string, CharacteristicBounds> characteristicBounds;
     public List<CarSettings> carSettings;
     public List<string> gameParameters;
