@@ -50,15 +50,14 @@ public class ManagerPlayer : MonoBehaviour, IManager
         for (int i = 0; i < tempSettings.Length; i++)
         {
             CarSave tempCarSave = Managers.Instance.Data.GetCarSave(tempSettings[i].model);
-            CarSettings tempCarSetting = new CarSettings()
+            carSettings.Add(new CarSettings()
             {
                 model = tempSettings[i].model,
                 characteristics = tempSettings[i].characteristics.Clone(),
-                available = tempSettings[i].orderInGarage == 1 ? true : tempCarSave.available,
+                available = tempSettings[i].orderInGarage == 1 || tempCarSave.available,
                 upgrades = tempCarSave.upgrades.Clone(),
                 upgradesBackUp = tempCarSave.upgrades.Clone()
-            };
-            carSettings.Add(tempCarSetting);
+            });
         }
     }
 
@@ -68,8 +67,8 @@ public class ManagerPlayer : MonoBehaviour, IManager
     /// </summary>
     public void UpgradeLevel(string economyMessage, int newLevel)
     {
-        CarSettings model = GetCarSettings(car);
-        CarUpgrades tempUpgrades = model.upgrades;
+        CarSettings settings = GetCarSettings(car);
+        CarUpgrades tempUpgrades = settings.upgrades;
         if (economyMessage.IndexOf("Acceleration") >= 0)
         {
             tempUpgrades.acceleration = newLevel;
@@ -107,16 +106,16 @@ public class ManagerPlayer : MonoBehaviour, IManager
 
     public void ConfirmUpgrades(string carModel, bool confirm)
     {
-        CarSettings model = GetCarSettings(carModel);
+        CarSettings settings = GetCarSettings(carModel);
         if (confirm)
         {
-            model.upgrades.CopyTo(model.upgradesBackUp);
+            settings.upgrades.CopyTo(settings.upgradesBackUp);
         }
         else
         {
-            model.upgradesBackUp.CopyTo(model.upgrades);
+            settings.upgradesBackUp.CopyTo(settings.upgrades);
         }
-        Managers.Instance.Data.SaveCarUpgrades(carModel, model.upgrades);
+        Managers.Instance.Data.SaveCarUpgrades(carModel, settings.upgrades);
     }
 
     public CarSettings GetCarSettings(string model)
@@ -127,8 +126,8 @@ public class ManagerPlayer : MonoBehaviour, IManager
 
     public void OpenCar()
     {
-        CarSettings model = GetCarSettings(car);
-        model.available = true;
+        CarSettings settings = GetCarSettings(car);
+        settings.available = true;
         Managers.Instance.Data.UpdateAvailabilityOfCar(car, true);
     }
 
@@ -140,7 +139,7 @@ public class ManagerPlayer : MonoBehaviour, IManager
     {
         CarSettings tempSetting = GetCarSettings(carModel);
         CarUpgrades tempUpgrades = upgradesBackUp ? tempSetting.upgradesBackUp : tempSetting.upgrades;
-        CarCharacteristics characteristics = new CarCharacteristics()
+        return new CarCharacteristics()
         {
             maximumEngineTorque = new CharacteristicsValues(tempSetting.characteristics.maximumEngineTorque.min + tempUpgrades.acceleration * (tempSetting.characteristics.maximumEngineTorque.max - tempSetting.characteristics.maximumEngineTorque.min) / upgradesCount, 0),
             maximumBrakeTorque = new CharacteristicsValues(tempSetting.characteristics.maximumBrakeTorque.min + tempUpgrades.brakes * (tempSetting.characteristics.maximumBrakeTorque.max - tempSetting.characteristics.maximumBrakeTorque.min) / upgradesCount, 0),
@@ -156,7 +155,6 @@ public class ManagerPlayer : MonoBehaviour, IManager
             steeringHelperStrength = tempSetting.characteristics.steeringHelperStrength,
             useTurbo = tempSetting.characteristics.useTurbo
         };
-        return characteristics;
     }
 
     /// <summary>
@@ -166,7 +164,7 @@ public class ManagerPlayer : MonoBehaviour, IManager
     public CarCharacteristics CalculateCarCharacteristic(string carModel, CarCharacteristics minCharacteristic, CarUpgrades upgrades)
     {
         CarSettings tempSetting = GetCarSettings(carModel);
-        CarCharacteristics characteristics = new CarCharacteristics()
+        return new CarCharacteristics()
         {
             maximumEngineTorque = new CharacteristicsValues(minCharacteristic.maximumEngineTorque.min + upgrades.acceleration * (tempSetting.characteristics.maximumEngineTorque.max - tempSetting.characteristics.maximumEngineTorque.min) / upgradesCount, 0),
             maximumBrakeTorque = new CharacteristicsValues(minCharacteristic.maximumBrakeTorque.min + upgrades.brakes * (tempSetting.characteristics.maximumBrakeTorque.max - tempSetting.characteristics.maximumBrakeTorque.min) / upgradesCount, 0),
@@ -182,7 +180,6 @@ public class ManagerPlayer : MonoBehaviour, IManager
             steeringHelperStrength = minCharacteristic.steeringHelperStrength,
             useTurbo = minCharacteristic.useTurbo
         };
-        return characteristics;
     }
 
     public CarCharacteristics CalculateCarCharacteristic()
@@ -192,14 +189,12 @@ public class ManagerPlayer : MonoBehaviour, IManager
 
     public float GetVizualParameterCurrent(string model, string parameter)
     {
-        CarCharacteristics characteristis = CalculateCarCharacteristic(model, false);
-        return GetVizualParameter(characteristis, parameter);
+        return GetVizualParameter(CalculateCarCharacteristic(model, false), parameter);
     }
 
     public float GetVizualParameterSaved(string model, string parameter)
     {
-        CarCharacteristics characteristis = CalculateCarCharacteristic(model, true);
-        return GetVizualParameter(characteristis, parameter);
+        return GetVizualParameter(CalculateCarCharacteristic(model, true), parameter);
     }
 
     /// <summary>
@@ -274,13 +269,13 @@ public class ManagerPlayer : MonoBehaviour, IManager
     /// </summary>
     public bool UpgradeChanged()
     {
-        CarSettings model = GetCarSettings(car);
-        return (model.upgrades.acceleration == model.upgradesBackUp.acceleration &&
-            model.upgrades.speed == model.upgradesBackUp.speed &&
-            model.upgrades.nitro == model.upgradesBackUp.nitro &&
-            model.upgrades.steering == model.upgradesBackUp.steering &&
-            model.upgrades.brakes == model.upgradesBackUp.brakes &&
-            model.upgrades.strength == model.upgradesBackUp.strength) ? false : true;
+        CarSettings settings = GetCarSettings(car);
+        return !(settings.upgrades.acceleration == settings.upgradesBackUp.acceleration &&
+            settings.upgrades.speed == settings.upgradesBackUp.speed &&
+            settings.upgrades.nitro == settings.upgradesBackUp.nitro &&
+            settings.upgrades.steering == settings.upgradesBackUp.steering &&
+            settings.upgrades.brakes == settings.upgradesBackUp.brakes &&
+            settings.upgrades.strength == settings.upgradesBackUp.strength);
     }
 
 }
