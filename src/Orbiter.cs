@@ -23,10 +23,10 @@ public class Orbiter : MonoBehaviour
 	void Update ()
 	{
 		rotY += rotationSpeed * Time.deltaTime;
-		var xAxis = Quaternion.Euler(0, rotY, 0);
-		targetRotation = xAxis * Quaternion.Euler(xAngle, 0, 0);
+		var yRotation = Quaternion.Euler(0, rotY, 0);
+		targetRotation = yRotation * Quaternion.Euler(xAngle, 0, 0);
 
 		transformThis.rotation = Quaternion.Slerp(transformThis.rotation, targetRotation, Time.deltaTime * smoothRot);
-		transformThis.position = orbitTarget.position + transformThis.rotation * new Vector3(0, 0, 1) * (-distanceToTarget);
+		transformThis.position = orbitTarget.position + transformThis.rotation * Vector3.forward * (-distanceToTarget);
 	}
 }

@@ -130,7 +130,7 @@ public class TaskController : MonoBehaviour {
 			Vector3 tmpVect3 = transform.position - arrow.position;
 			tmpVect3 = Vector3.ProjectOnPlane(tmpVect3, Vector3.up);
 			// Atan2(x, z) measures from +Z toward +X, which matches Unity's yaw around Y.
-			float angle = Mathf.Atan2(tmpVect3.x, tmpVect3.z) * 57.29578f;   // convert from radians to degrees          
+			float angle = Mathf.Atan2(tmpVect3.x, tmpVect3.z) * Mathf.Rad2Deg;   // convert from radians to degrees          
 			Quaternion targetRot = Quaternion.AngleAxis(angle, Vector3.up);    // set the target rotation around the Y axis
 			// Tilts the arrow 15 degrees about its local X after the yaw.
 			targetRot *= Quaternion.AngleAxis(15f, Vector3.right);
