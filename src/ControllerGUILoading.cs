@@ -55,15 +55,13 @@ public class ControllerGUILoading : MonoBehaviour
     /// </summary>
     void Update()
     {
-        float speed = speedProgress;
-
         if (loadingProgress < minProgressAtStart)
         {
             loadingProgress = minProgressAtStart;
         }
         // The lerp factor is capped at 1 so a long frame cannot overshoot; at speed 5 and 0.02 s
         // per frame the bar closes 10% of the gap.
-        imageLoadingProgress.fillAmount = Mathf.Lerp(imageLoadingProgress.fillAmount, loadingProgress, Mathf.Min(Time.deltaTime * speed, 1f));
+        imageLoadingProgress.fillAmount = Mathf.Lerp(imageLoadingProgress.fillAmount, loadingProgress, Mathf.Min(Time.deltaTime * speedProgress, 1f));
 
         // The advert is shown once per loader instance, the first time the bar passes half.
         if (!adShown && imageLoadingProgress.fillAmount > 0.5f)

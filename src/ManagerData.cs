@@ -144,8 +144,7 @@ public class ManagerData : MonoBehaviour, IManager
         var filePath = Path.Combine(Application.persistentDataPath, fileNameForSavings);
         try
         {
-            var savings = new Dictionary<string, object>();
-            savings = DataSerializer.ReadBinaryFile<Dictionary<string, object>>(filePath);         // Вся сэйвинг система
+            var savings = DataSerializer.ReadBinaryFile<Dictionary<string, object>>(filePath);         // Вся сэйвинг система
 
             // Получение данных из сэйвинг системы
             moneyCurrent = (int)savings["Cash Current"];

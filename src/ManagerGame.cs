@@ -41,8 +41,7 @@ public class ManagerGame : MonoBehaviour, IManager {
 
         set
         {
-            var newValue = value ? 1 : 0;
-            Managers.Instance.Data.SetRateOffered(newValue);
+            Managers.Instance.Data.SetRateOffered(value ? 1 : 0);
         }
     }
 
